@@ -88,10 +88,8 @@ public class LevelManager : MonoBehaviour {
 		PlayerPrefs.SetInt ("current_set", current_set);
 		SetLevelColors();
 
-		// This runs before currentLevel is advanced, so the counter is sized for the level being
-		// left. temp_level_object_count below uses the new level, and the two can differ by one.
-		Set_LevelObjectCounter ();
 		currentLevel = nextLevel;
+		Set_LevelObjectCounter ();
 		PlayerPrefs.SetInt ("currentLevel", currentLevel);
 		nextLevel++;
 		temp_level_object_count = constant_object_value + (int)Mathf.Sqrt (currentLevel);
