@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Builds what the game's Unity scene holds, on the engine stand-in: the cameras, the managers, the
 /// ball, the UI and the prefabs, with every field that the scripts read. The art is blank: plain
-/// colours and sizes. Stairs are 0.65 up and 1.6 ahead of each other, 4.2 wide and 1.6 deep.
+/// colours and sizes. Stairs are 0.65 up and 1.6 ahead of each other, 4.2 wide and 1.4 deep.
 /// </summary>
 public class Scene
 {
@@ -114,7 +114,7 @@ public class Scene
         stairs.stairPrefabList = new List<GameObject> { stair1, stair1, stair3, gate };
         stairs.finishObjPrefab = Child("Finish", prefabs, typeof(MeshRenderer), typeof(BoxCollider));
         stairs.finishObjPrefab.tag = "Finish";
-        stairs.finishObjPrefab.GetComponent<BoxCollider>().size = new Vector3(4.2f, 0.3f, 1.6f);
+        stairs.finishObjPrefab.GetComponent<BoxCollider>().size = new Vector3(4.2f, 0.3f, 1.4f);
         GameObject perfect = stairs.perfectObjPrefab = Child("Perfect", prefabs, typeof(MeshRenderer), typeof(BoxCollider), typeof(PerfectScript));
         perfect.tag = "Perfect";
         perfect.GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.3f, 0.8f);
@@ -204,7 +204,7 @@ public class Scene
     {
         GameObject piece = Child(name, parent, typeof(MeshRenderer), typeof(BoxCollider), typeof(StairScript));
         piece.transform.localPosition = new Vector3(x, 0, 0);
-        piece.GetComponent<BoxCollider>().size = new Vector3(width, 0.3f, 1.6f);
+        piece.GetComponent<BoxCollider>().size = new Vector3(width, 0.3f, 1.4f);
         return piece;
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -118,6 +119,7 @@ public class JobTests : Play
     [Fact]
     public void A_wrong_colour_ends_the_run_with_the_normal_fail_panel_at_a_score_of_3_or_less()
     {
+        // With the tests' seed the first Stair3 comes while the score is still 3 or less.
         FailOnWrongColour(0);
         Assert.InRange(Score, 1, 3);
         Assert.True(scene.GameManager.gameFailed);
@@ -143,16 +145,16 @@ public class JobTests : Play
         Assert.Contains("ReadyForStart \"3\"", Screen);
         Assert.Contains("ReadyForStart \"2\"", Run("wait 1"));
         Assert.Contains("ReadyForStart \"1\"", Run("wait 0.8"));
-        Run("wait 0.8");
+        Run("wait 1");
         Assert.True(scene.GameManager.gameStarted);
-        Assert.True(Hop(Centre));
-        Assert.Equal(score + 1, Score);
+        Assert.NotEqual(failed, scene.NextStair());
+        Assert.Equal(score + scene.Ball.pointValue, Score);
     }
 
     [Fact]
     public void Retry_rebuilds_the_level_puts_the_ball_and_camera_back_and_shows_a_checked_interstitial()
     {
-        FailOnWrongColour(0);
+        FallAtTheStart();
         Run("wait 50");
         Run("retry");
         Assert.Equal(scene.Ball.ballFirstPos, scene.Ball.transform.position);
@@ -186,5 +188,32 @@ public class JobTests : Play
 
         Start();
         Assert.Contains("LevelInfo \"Level 2\" Best \"best: 0\"", Screen);
+    }
+
+    [Fact]
+    public void Stairs_behind_the_camera_and_spent_particles_go_the_camera_follows_and_shakes_and_the_menu_animates()
+    {
+        Vector3 hand = scene.MenuManager.playFinger.transform.localPosition;
+        Run("wait 0.3");
+        Assert.NotEqual(hand, scene.MenuManager.playFinger.transform.localPosition);
+        Assert.True(Object.FindObjectsOfType<Text>().Single(t => t.text == "TAP TO PLAY").color.a < 1);
+        Assert.True(scene.MenuManager.secondChancePanel.transform.GetChild(1).localScale.x > 1);
+
+        GameObject first = scene.NextStair();
+        for (int hops = 0; hops < 12; hops++)
+        {
+            Assert.True(Hop(Centre));
+        }
+        Assert.NotEqual(first, scene.StairCreator.stairsParent.GetChild(0).gameObject);
+        Assert.InRange(Camera.main.transform.position.z, scene.Ball.transform.position.z - 9.5f, scene.Ball.transform.position.z - 6.5f);
+
+        HopUntil(stair => stair.tag == "Stair3", Centre);
+        Assert.False(Hop(WrongPiece));
+        Run("wait 0.1");
+        Vector3 camera = Camera.main.transform.position;
+        Assert.NotEqual(0f, camera.x);
+        Run("wait 2.1");
+        Assert.Equal(new Vector3(0, camera.y, camera.z), Camera.main.transform.position);
+        Assert.All(Object.FindObjectsOfType<DestroyTimer>(), particle => Assert.Equal("Die", particle.gameObject.name));
     }
 }

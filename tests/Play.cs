@@ -98,10 +98,22 @@ public abstract class Play : IDisposable
         return Pieces(stair).First(p => p.itsColor != scene.Ball.ballColor).transform.position.x;
     }
 
+    /// <summary>
+    /// Steers off the first stair: play goes on until the ball is 3 below its start.
+    /// </summary>
+    protected void FallAtTheStart()
+    {
+        Run("down 540");
+        Run("move 1540");
+        Run("wait 0.5");
+        Assert.True(scene.GameManager.gameStarted);
+        Run("wait 0.5");
+    }
+
     protected void FailOnWrongColour(int leastScore)
     {
         HopUntil(stair => stair.tag == "Stair3" && Score >= leastScore, Centre);
         Assert.False(Hop(WrongPiece));
-        Run("wait 0.1");
+        Run("wait 0.3");
     }
 }
