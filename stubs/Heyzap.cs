@@ -14,56 +14,28 @@ namespace Heyzap
 
     public static class HZInterstitialAd
     {
-        static bool ready;
+        static readonly AdSlot slot = new AdSlot("interstitial");
 
-        public static void Fetch()
-        {
-            ready = true;
-        }
-
-        public static bool IsAvailable()
-        {
-            return ready;
-        }
-
-        public static void Show()
-        {
-            if (ready)
-            {
-                ready = false;
-                Console.WriteLine("Ad: interstitial shown");
-            }
-        }
+        public static void Fetch() => slot.ready = true;
+        public static bool IsAvailable() => slot.ready;
+        public static void Show() => slot.Show();
     }
 
     public static class HZIncentivizedAd
     {
         public delegate void AdDisplayListener(string adState, string adTag);
 
-        static bool ready;
+        static readonly AdSlot slot = new AdSlot("rewarded video");
         static AdDisplayListener listener;
 
-        public static void SetDisplayListener(AdDisplayListener displayListener)
-        {
-            listener = displayListener;
-        }
-
-        public static void Fetch()
-        {
-            ready = true;
-        }
-
-        public static bool IsAvailable()
-        {
-            return ready;
-        }
+        public static void SetDisplayListener(AdDisplayListener displayListener) => listener = displayListener;
+        public static void Fetch() => slot.ready = true;
+        public static bool IsAvailable() => slot.ready;
 
         public static void Show()
         {
-            if (ready)
+            if (slot.Show())
             {
-                ready = false;
-                Console.WriteLine("Ad: rewarded video shown");
                 listener?.Invoke("incentivized_result_complete", "default");
             }
         }
@@ -80,6 +52,31 @@ namespace Heyzap
         public static void ShowWithOptions(HZBannerShowOptions options)
         {
             Console.WriteLine("Ad: banner shown at the " + options.Position);
+        }
+    }
+
+    /// <summary>
+    /// One ad of a kind, ready once fetched until shown.
+    /// </summary>
+    class AdSlot
+    {
+        readonly string kind;
+        internal bool ready;
+
+        internal AdSlot(string kind)
+        {
+            this.kind = kind;
+        }
+
+        internal bool Show()
+        {
+            if (!ready)
+            {
+                return false;
+            }
+            ready = false;
+            Console.WriteLine("Ad: " + kind + " shown");
+            return true;
         }
     }
 }
