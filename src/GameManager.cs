@@ -118,7 +118,7 @@ public class GameManager : MonoBehaviour
         gameStarted = false;
         particle1 = Instantiate(die_particle, die_particle_ref.transform.position, die_particle_ref.transform.rotation);
         particle1.transform.SetParent(die_particle_ref.transform.parent);
-        StartCoroutine(cameraShakeScr.Shake(.25f, .5f));
+        StartCoroutine(cameraShakeScr.Shake(.2f, .5f));
         script_LevelManager.SetProgressionRatios();
         script_LevelManager.LevelFail_panel.SetActive(true);
         LeanTween.alpha(menuManScr.menuBackImage.GetComponent<RectTransform>(), 0.6f, .1f);

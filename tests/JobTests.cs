@@ -94,8 +94,7 @@ public class JobTests : Play
         HopUntil(stair => stair.tag == "Stair1" && stair.GetComponentsInChildren<PerfectScript>().Any(), OnPerfect);
         Assert.Equal(5, scene.Ball.pointValue);
         int score = Score;
-        float perfect = scene.NextStair().GetComponentsInChildren<PerfectScript>()[0].transform.position.x;
-        Assert.True(Hop(stair => perfect > 0 ? perfect - 1 : perfect + 1));
+        Assert.True(Hop(Plain));
         Assert.Equal(1, scene.Ball.pointValue);
         Assert.Equal(score + 1, Score);
     }

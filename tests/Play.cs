@@ -23,7 +23,7 @@ public abstract class Play : IDisposable
     {
         Console.SetOut(output);
         PlayerPrefs.DeleteAll();
-        UnityEngine.Random.InitState(3);
+        UnityEngine.Random.InitState(1);
         Start();
     }
 
@@ -91,6 +91,20 @@ public abstract class Play : IDisposable
     {
         PerfectScript perfect = stair.GetComponentsInChildren<PerfectScript>().FirstOrDefault();
         return perfect == null ? Centre(stair) : (Centre(stair) + perfect.transform.position.x) / 2;
+    }
+
+    /// <summary>
+    /// Away from the perfect point, on the right piece: always missed on a Stair1.
+    /// </summary>
+    protected float Plain(GameObject stair)
+    {
+        PerfectScript perfect = stair.GetComponentsInChildren<PerfectScript>().FirstOrDefault();
+        float centre = Centre(stair);
+        if (perfect == null)
+        {
+            return centre;
+        }
+        return centre + (perfect.transform.position.x > centre ? -1 : 1) * (stair.tag == "Stair1" ? 1f : 0.35f);
     }
 
     protected float WrongPiece(GameObject stair)

@@ -50,19 +50,23 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void The_best_score_only_rises_and_a_fall_of_3_below_the_start_ends_the_run()
+    public void A_fall_ends_the_run_with_the_normal_panel_at_3_and_the_best_score_only_rises()
     {
-        FailOnWrongColour(0);
-        int best = Score;
-        Run("wait 5");
+        // With the tests' seed plain landings reach a score of exactly 3.
+        HopUntil(stair => Score >= 3, Plain);
+        Assert.Equal(3, Score);
+        Run("down 540");
+        Run("move 1540");
+        Run("wait 2");
+        Assert.True(scene.Ball.transform.position.y < scene.Ball.ballFirstPos.y - 3);
+        Assert.True(Open("FailNormal") && !Open("SecondChance"));
         Run("retry");
         Run("wait 0.2");
         FallAtTheStart();
         Assert.True(scene.GameManager.gameFailed);
-        Assert.True(scene.Ball.transform.position.y < scene.Ball.ballFirstPos.y - 3);
         Assert.Equal(2, Regex.Matches(output.ToString(), "design event").Count);
-        Assert.Contains("BestFail \"best: " + best + "\"", Screen);
-        Assert.Equal(best, PlayerPrefs.GetInt("bestPoint"));
+        Assert.Contains("BestFail \"best: 3\"", Screen);
+        Assert.Equal(3, PlayerPrefs.GetInt("bestPoint"));
     }
 
     [Fact]
