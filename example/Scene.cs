@@ -183,7 +183,7 @@ public class Scene
     static GameObject Child(string name, Transform parent, params Type[] types)
     {
         List<Type> all = new List<Type>(types);
-        if (parent.gameObject.transform is RectTransform)
+        if (parent is RectTransform)
         {
             all.Insert(0, typeof(RectTransform));
         }
