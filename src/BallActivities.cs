@@ -111,6 +111,8 @@ public class BallActivities : MonoBehaviour
                     // Freezing the body and tweening to the current position for 0.01 s delays
                     // FailState by one short tween. The body is unfrozen once FailState has run.
                     rb.isKinematic = true;
+                    // A fall has no failing stair for a second chance to bring back.
+                    colReferenceFail = null;
                     GameAnalytics.NewDesignEvent(
                                 "Game Score(Session " + PlayerPrefs.GetInt("Session_Count").ToString() + "): ",
                                 gameManScr.GetPoint());
@@ -381,9 +383,14 @@ public class BallActivities : MonoBehaviour
         gameObject.transform.localPosition = new Vector3(0f, gameManScr.ballActivitiesScr.gameObject.transform.localPosition.y + .6f, lastZ);
         gameObject.SetActive(true);
 
-        // Expects colReferenceFail to have been set by a colour-mismatch hit. The failed stairs
-        // are shown again in the ball's colour, and their first children are destroyed.
-        if (colReferenceFail.tag == "Stair3")
+        // A fall leaves no failing stair, so the ball starts again from the top of its last hop.
+        // After a colour-mismatch hit the failed stairs are shown again in the ball's colour, and
+        // their first children are destroyed.
+        if (colReferenceFail == null)
+        {
+            gameObject.transform.localPosition = new Vector3(0f, colReference.transform.position.y + 2.5f, lastZ);
+        }
+        else if (colReferenceFail.tag == "Stair3")
         {
             for (int i = 0; i < 3; i++)
             {

@@ -148,6 +148,22 @@ public class JobTests : Play
         Assert.True(scene.GameManager.gameStarted);
         Assert.NotEqual(failed, scene.NextStair());
         Assert.Equal(score + scene.Ball.pointValue, Score);
+
+        // In the next game a fall brings the ball back over the stair it missed.
+        Run("down 540");
+        Run("move 1540");
+        Run("wait 3");
+        Run("retry");
+        Run("wait 0.2");
+        HopUntil(stair => Score >= 4 && scene.GameManager.gameStarted, Centre);
+        GameObject missed = scene.NextStair();
+        Run("down 540");
+        Run("move 1540");
+        Run("wait 3");
+        Run("second-chance");
+        Run("wait 2.5");
+        Assert.True(Hop(Centre));
+        Assert.NotEqual(missed, scene.NextStair());
     }
 
     [Fact]
