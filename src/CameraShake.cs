@@ -13,9 +13,9 @@ public class CameraShake : MonoBehaviour
 
         while (elapsed < duration)
         {
-            // Magnitude scales the whole coordinate, not just the offset. Original x 2 with
-            // magnitude 0.5 gives 0.6 to 1.4.
-            float x = Random.Range(originalPos.x - 0.8f, originalPos.x + 0.8f) * magnitude;
+            // Magnitude scales the offset around the start x. Original x 2 with magnitude 0.5
+            // gives 1.6 to 2.4.
+            float x = originalPos.x + Random.Range(-0.8f, 0.8f) * magnitude;
 
             transform.position = new Vector3(x, originalPos.y, originalPos.z);
             
