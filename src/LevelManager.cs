@@ -79,9 +79,9 @@ public class LevelManager : MonoBehaviour {
 	public void LevelUp(){
 
 	// Rerolls until the set differs from the saved one, so each level changes colours. With only
-	// one colour set this loop never ends.
+	// one colour set that set is kept.
 	current_set= Random.Range(0,ColorSets.Count);
-	while(current_set == PlayerPrefs.GetInt ("current_set")){
+	while(ColorSets.Count > 1 && current_set == PlayerPrefs.GetInt ("current_set")){
 		current_set= Random.Range(0,ColorSets.Count);
 		}
 
