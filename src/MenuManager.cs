@@ -43,7 +43,7 @@ public class MenuManager : MonoBehaviour {
 	public RectTransform perfectTextRef;
 
 	/// <summary>
-	/// The Ads type is not shown here, so the meaning of these two arguments is not stated.
+	/// A checked interstitial waits 50 s after the start and 80 s after the last one.
 	/// </summary>
 	Ads AdsManager = new Ads(50d, 80d);
 
