@@ -259,7 +259,7 @@ public class BallActivities : MonoBehaviour
             // landing.
             isPerfect = true;
 
-            GameObject rainbow_particle = Instantiate(gameManScr.rainbow_effect_particle, transform.position, gameManScr.gameObject.transform.rotation);
+            Instantiate(gameManScr.rainbow_effect_particle, transform.position, gameManScr.gameObject.transform.rotation);
 
             Destroy(col.gameObject);
         }

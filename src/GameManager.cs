@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
         script_LevelManager.LevelSuccess_panel.SetActive(false);
         menuManScr.failPanelObj.SetActive(true);
         menuManScr.bestPointTextMenu.gameObject.SetActive(false);
-        menuManScr.gamePointsPanel.gameObject.SetActive(false);
+        menuManScr.gamePointsPanel.SetActive(false);
         menuManScr.touchArea.GetComponent<Image>().raycastTarget = true;
     }
 

@@ -123,7 +123,7 @@ public class LevelManager : MonoBehaviour {
 		passed_level_object_count++;
 		// Progress is the fraction of pieces passed. It can go above 1 if more pieces are passed
 		// than counted, and fillAmount clamps it.
-		float temp = (float)passed_level_object_count / (float)temp_level_object_count;
+		float temp = (float)passed_level_object_count / temp_level_object_count;
 		LeanTween.value(gameObject,progression_image.fillAmount,temp,0.25f).setOnUpdate((float val)=>{
 			progression_image.fillAmount=val;
 		});

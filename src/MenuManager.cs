@@ -64,7 +64,7 @@ public class MenuManager : MonoBehaviour {
 		AdsManager.FetchAds ();
 		Invoke ("ShowBanner",1f);
 
-		LeanTween.alpha(gameManScr.ball.gameObject,1f,0.01f);
+		LeanTween.alpha(gameManScr.ball,1f,0.01f);
 
 		// Only a completed rewarded video resumes the level. An incomplete one is handled exactly
 		// like pressing "no thanks".
@@ -247,20 +247,20 @@ public class MenuManager : MonoBehaviour {
 		LeanTween.scale (pointTextGame.GetComponent<RectTransform> (), new Vector3 (1.35f, 1.35f, 1.35f), 0.1f).setOnComplete (()=>{
 			LeanTween.scale (pointTextGame.GetComponent<RectTransform> (), new Vector3 (1f, 1f, 1f), 0.1f).setDelay(0.15f);
 		});
-		GameObject incText1 = Instantiate (increaseText.gameObject, increaseTextRef.position, transform.rotation);
+		GameObject incText1 = Instantiate (increaseText, increaseTextRef.position, transform.rotation);
 		incText1.transform.SetParent (gamePointsPanel.transform);
 		incText1.transform.localScale = new Vector3 (1f, 1f, 1f);
 		incText1.GetComponent<Text> ().text = "+" + value;
 		LeanTween.moveY (incText1.GetComponent<RectTransform> (), incText1.GetComponent<RectTransform> ().localPosition.y + 170f, 0.3f).setEase(LeanTweenType.easeInQuad).setOnComplete (()=>{
 			LeanTween.alphaText (incText1.GetComponent<RectTransform> (), 0f, 0.3f).setDelay (0.1f).setOnComplete (()=>{
-				Destroy (incText1.gameObject);
+				Destroy (incText1);
 			});
 		});
 
 		if (value != "1") {
 			// This is cloned from the increase-text prefab, not perfectText. Any value other than
 			// 2 to 5 keeps the prefab's original text.
-			GameObject perfText1 = Instantiate (increaseText.gameObject, perfectTextRef.position, transform.rotation);
+			GameObject perfText1 = Instantiate (increaseText, perfectTextRef.position, transform.rotation);
 			perfText1.transform.SetParent (gamePointsPanel.transform);
 			perfText1.transform.localScale = new Vector3 (1.3f, 1.3f, 1.3f);
 			if (value == "2") {
@@ -277,7 +277,7 @@ public class MenuManager : MonoBehaviour {
 			
 				
 			LeanTween.alphaText (perfText1.GetComponent<RectTransform> (), 0f, 0.15f).setDelay (0.1f).setEase(LeanTweenType.easeOutQuad).setOnComplete (()=>{
-					Destroy (perfText1.gameObject);
+					Destroy (perfText1);
 				});
 			});
 		}

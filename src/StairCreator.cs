@@ -61,7 +61,6 @@ public class StairCreator : MonoBehaviour {
 		if (gameManScr.script_LevelManager.level_object_counter == 1) {
 			GameObject gObj = Instantiate (finishObjPrefab, new Vector3 (0, yPos, zPos), transform.rotation);
 			gObj.transform.SetParent (stairsParent);
-			Vector3 pos = gObj.transform.position;
 			gameManScr.script_LevelManager.level_object_counter -= 1;
 		} else {
 			// The first two pieces are always the basic stair.
@@ -295,11 +294,9 @@ public class StairCreator : MonoBehaviour {
 	}
 
 	public void CreatingOfStart(){
-		int r = 0;
 		// Builds pieces until there are 17 children under the stairs parent.
 		while (stairsParent.childCount <= 16) {
 			CreateStair ();
-			r++;
 		}
 
 
