@@ -9,7 +9,7 @@ public class MenuManager : MonoBehaviour {
 
 	public GameManager gameManScr;
 	float secondChanceTimer;
-	float secondChanceTimerTemp=5f;
+	float secondChanceDuration=5f;
 	public bool secondChance;
 
 
@@ -206,7 +206,7 @@ public class MenuManager : MonoBehaviour {
 		// dismiss it. SetVisibleNoThanks re-enables them.
 		secondChancePanel.GetComponent<Image> ().raycastTarget = false;
 		secondChance = true;
-		secondChanceTimer = secondChanceTimerTemp;
+		secondChanceTimer = secondChanceDuration;
 		secondChancePanel.SetActive (true);
 		Invoke ("SetVisibleNoThanks", 1f);
 
@@ -219,7 +219,7 @@ public class MenuManager : MonoBehaviour {
 		// normal fail panel. No interstitial is shown on this path, unlike NoThanks.
 		if (secondChanceTimer > 0) {
 			secondChanceTimer-=Time.deltaTime;
-			secondChanceCounter.fillAmount = secondChanceTimer / secondChanceTimerTemp;
+			secondChanceCounter.fillAmount = secondChanceTimer / secondChanceDuration;
 			if (secondChanceTimer <= 0) {
 				secondChance=false;
 				gameManScr.script_LevelManager.LevelFail_SecondChance_panel.SetActive(false);

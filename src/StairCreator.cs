@@ -106,11 +106,11 @@ public class StairCreator : MonoBehaviour {
 				gameManScr.script_LevelManager.level_object_counter -= 1;
 
 			} else if (gObj.tag == "ColorChanger") {
-				Color newColor = ChooseColorRamdomize ();
+				Color newColor = ChooseRandomColor ();
 				// Guarantees a real colour change. It needs at least two distinct colours in
 				// colorList.
 				while (newColor == currentTrueColor) {
-					newColor = ChooseColorRamdomize ();
+					newColor = ChooseRandomColor ();
 				}
 
 				// This hierarchy path is fixed by the ColorChanger prefab.
@@ -150,7 +150,7 @@ public class StairCreator : MonoBehaviour {
 	}
 
 	public void SetStairCreatingColorByBallColor(){
-		gameManScr.ballActivitiesScr.SetBallColor(ChooseColorRamdomize ());
+		gameManScr.ballActivitiesScr.SetBallColor(ChooseRandomColor ());
 		currentBallColor = gameManScr.ballActivitiesScr.ballColor;
 		currentTrueColor = currentBallColor;
 	}
@@ -288,7 +288,7 @@ public class StairCreator : MonoBehaviour {
 	
 	}
 
-	Color ChooseColorRamdomize(){
+	Color ChooseRandomColor(){
 		int x = Random.Range (0, gameManScr.colorList.Count);
 		return gameManScr.colorList [x];
 	}
