@@ -156,51 +156,51 @@ public class StairCreator : MonoBehaviour {
 	}
 
 	void PossibilitiesOfCreatingStair(){
-		// r is 0 to 99, so every branch always picks a piece. Index 1 is never chosen here. At
-		// level 1 the split is 51% index 0, 20% index 2 and 29% index 3.
+		// r is 0 to 99, so every branch always picks a piece. stair2 is never chosen here. At
+		// level 1 the split is 51% stair1, 20% stair3 and 29% colorChanger.
 		int r = Random.Range (0, 100);
 		int currentLevel = PlayerPrefs.GetInt ("currentLevel");
 			if (currentLevel < 2) {
 				if (r >= 0 && r <= 50) {
-					currentStair = stairPrefabList [0];
+					currentStair = stairPrefabList [(int)StairType.stair1];
 				} else if (r > 50 && r <= 70) {
-					currentStair = stairPrefabList [2];
+					currentStair = stairPrefabList [(int)StairType.stair3];
 				} else if (r > 70 && r <= 100) {
-					currentStair = stairPrefabList [3];
+					currentStair = stairPrefabList [(int)StairType.colorChanger];
 				}
 			} else if (currentLevel >= 2 && currentLevel < 5) {
 				if (r >= 0 && r <= 40) {
-					currentStair = stairPrefabList [0];
+					currentStair = stairPrefabList [(int)StairType.stair1];
 				} else if (r > 40 && r <= 70) {
-					currentStair = stairPrefabList [2];
+					currentStair = stairPrefabList [(int)StairType.stair3];
 				} else if (r > 70 && r <= 100) {
-					currentStair = stairPrefabList [3];
+					currentStair = stairPrefabList [(int)StairType.colorChanger];
 				}
 			} else if (currentLevel >= 5 && currentLevel < 23) {
 				if (r >= 0 && r <= 20) {
-					currentStair = stairPrefabList [0];
+					currentStair = stairPrefabList [(int)StairType.stair1];
 				} else if (r > 20 && r <= 70) {
-					currentStair = stairPrefabList [2];
+					currentStair = stairPrefabList [(int)StairType.stair3];
 				} else if (r > 70 && r <= 100) {
-					currentStair = stairPrefabList [3];
+					currentStair = stairPrefabList [(int)StairType.colorChanger];
 				}
 			} else if (currentLevel >= 23 && currentLevel < 55) {
 				if (r >= 0 && r <= 10) {
-					currentStair = stairPrefabList [0];
+					currentStair = stairPrefabList [(int)StairType.stair1];
 			} else if (r > 10 && r <= 65) {
-					currentStair = stairPrefabList [2];
+					currentStair = stairPrefabList [(int)StairType.stair3];
 				} else if (r > 65 && r <= 100) {
-					currentStair = stairPrefabList [3];
+					currentStair = stairPrefabList [(int)StairType.colorChanger];
 				}
 			
 			}else{
 				
 				if (r >= 0 && r <= 5) {
-					currentStair = stairPrefabList [0];
+					currentStair = stairPrefabList [(int)StairType.stair1];
 			} else if (r > 5 && r <= 60) {
-					currentStair = stairPrefabList [2];
+					currentStair = stairPrefabList [(int)StairType.stair3];
 				} else if (r > 60 && r <= 100) {
-					currentStair = stairPrefabList [3];
+					currentStair = stairPrefabList [(int)StairType.colorChanger];
 				}
 			}
 
@@ -284,7 +284,7 @@ public class StairCreator : MonoBehaviour {
 	}
 
 	void CreateFirstStairs(){
-		currentStair = stairPrefabList [0];
+		currentStair = stairPrefabList [(int)StairType.stair1];
 	
 	}
 
